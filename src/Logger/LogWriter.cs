@@ -23,7 +23,7 @@ namespace CustomXmlConfiguration.Logger
 
         private static LogWriter instance = null;
 
-        static Queue<Log> logQueue;
+        static Queue<Log> logQueue = new Queue<Log>();
 
         LogWriter() { }
 
@@ -34,9 +34,6 @@ namespace CustomXmlConfiguration.Logger
                 if (instance == null)
                 {
                     instance = new LogWriter();
-                    // The queue is created only here, so WriteToLog must be reached through
-                    // Instance.
-                    logQueue = new Queue<Log>();
                 }
                 return instance;
             }
