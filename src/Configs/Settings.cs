@@ -6,7 +6,7 @@ namespace CustomXmlConfiguration.Configs
     /// <summary>
     /// The root element must be named Settings for deserialization to succeed.
     /// </summary>
-    [XmlRootAttribute("Settings")]
+    [XmlRoot("Settings")]
     public class Settings
     {
         private string name;
