@@ -41,11 +41,9 @@ namespace CustomXmlConfiguration.Logger
 
         public void WriteToLog(string message)
         {
-            Log log;
             lock (logQueue)
             {
-                log = new Log(message);
-                logQueue.Enqueue(log);
+                logQueue.Enqueue(new Log(message));
 
                 // Flushes on a full queue or when maxLogAge has passed, checked only when a new
                 // entry is written.
