@@ -14,7 +14,6 @@ namespace CustomXmlConfiguration.Configs
     /// </summary>
     sealed class SettingLoader
     {
-        // Constructor
         private SettingLoader() { }
 
         public static T LoadConfig<T>() where T : class
@@ -24,7 +23,6 @@ namespace CustomXmlConfiguration.Configs
             return LoadConfig<T>(null);
         }
 
-        // Methods
         public static T LoadConfig<T>(string fileName) where T : class
         {
             T conf = null;
@@ -51,7 +49,7 @@ namespace CustomXmlConfiguration.Configs
                     // A failed read returns null, and inserting a null value throws, which the
                     // outer catch logs before returning null.
                     conf = LoadFromXml<T>(fileName);
-                    // save into cahce
+                    // save into cache
                     System.Web.HttpRuntime.Cache.Insert(cacheKey, conf, new CacheDependency(fileName));
                 }
             }
